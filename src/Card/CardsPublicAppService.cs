@@ -11,8 +11,6 @@ using QuaviNia.XTime.Enum;
 using QuaviNia.XTime.Site.Site;
 using QuaviNia.XTime.Site.User;
 using QuaviNia.XTime.Helper;
-using QuaviNia.XTime.Helper.ExpressionExtension;
-using QuaviNia.XTime.Helper.HttpClient;
 using AutoMapper;
 using Volo.Abp.Identity;
 

@@ -9,12 +9,9 @@ using Volo.Abp.ObjectMapping;
 using QuaviNia.XTime.CreditCard.Card.Manager;
 using QuaviNia.XTime.CreditCard.Card.Public.Dtos;
 using QuaviNia.XTime.Enum;
-using QuaviNia.XTime.Helper.ValidationExtension;
 using QuaviNia.XTime.Site.Site;
 using QuaviNia.XTime.Site.User;
 using QuaviNia.XTime.Helper;
-using QuaviNia.XTime.Helper.ExpressionExtension;
-using QuaviNia.XTime.Helper.HttpClient;
 using AutoMapper;
 using CreateUserCardRequestDto = QuaviNia.XTime.CreditCard.Card.Admin.Dtos.CreateUserCardRequestDto;
 

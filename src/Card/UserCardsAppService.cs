@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.Logging;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.Application.Services;
+using Volo.Abp.Data;
 using Volo.Abp.Identity;
 using QuaviNia.XTime.CreditCard.Card.App.Dtos;
 using QuaviNia.XTime.CreditCard.Card.Manager;
@@ -65,8 +66,8 @@ namespace QuaviNia.XTime.CreditCard.Card
                     select new UserCardsDto()
                     {
                         UserId = userCards.UserId,
-                        Image = cards.CardImage,
-                        CardName = cards.Title,
+                        Image = cards.CardImageUrl,
+                        CardName = cards.Name,
                         UserName = identityUser.Name,
                         PhoneNumber = identityUser.PhoneNumber,
                         Email = identityUser.Email,
@@ -87,6 +88,7 @@ namespace QuaviNia.XTime.CreditCard.Card
                 response.Data.StudentId = data.Data.GetProperty<string>(UserDataConstants.StudentId);
                 response.Data.JobNumber = data.Data.GetProperty<string>(UserDataConstants.JobNumber);
                 response.Data.Company = data.Data.GetProperty<string>(UserDataConstants.Company);
+                response.Status = ResponseStatus.Success;
                 return response;
             }
             catch (Exception e)
@@ -179,7 +181,7 @@ namespace QuaviNia.XTime.CreditCard.Card
                 {
                     var pageResultRequest = new PagedAndSortedResultRequestDto
                     {
-                        SkipCount = input.ToSkipCount(),
+                        SkipCount = input.GetSkipCount(),
                         MaxResultCount = input.PageSize,
                     };
                     list = query.OrderBy(x => x.UserCards.CreationTime).PageBy(pageResultRequest).Select(x =>
@@ -187,8 +189,8 @@ namespace QuaviNia.XTime.CreditCard.Card
                         {
                             CardId = x.Cards.Id,
                             UserCardId = x.UserCards.Id,
-                            CardImage = x.Cards.CardImage,
-                            Title = x.Cards.Title,
+                            CardImage = x.Cards.CardImageUrl,
+                            Title = x.Cards.Name,
                             UserName = x.IdentityUser.Name,
                             PhoneNumber = x.IdentityUser.PhoneNumber,
                             Email = x.IdentityUser.Email,
@@ -198,6 +200,7 @@ namespace QuaviNia.XTime.CreditCard.Card
 
                 return new ResponseData<PagedResultDto<UserCardsPageDto>>
                 {
+                    Status = ResponseStatus.Success,
                     Data = new PagedResultDto<UserCardsPageDto>()
                     {
                         Items = list,

@@ -1,0 +1,5 @@
+namespace QuaviNia.XTime.CreditCard.Card.Admin.Dtos;
+
+public class CardPageDto : CardDto
+{
+}

@@ -1,0 +1,6 @@
+namespace QuaviNia.XTime.CreditCard.Card.Admin.Dtos;
+
+public class CreateUserCardResponseDto
+{
+    public Guid UserCardId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace QuaviNia.XTime.CreditCard.Card.Admin.Dtos;
+
+public class UpdateUserCardResponseDto
+{
+    public bool Result { get; set; }
+}

@@ -1,0 +1,7 @@
+using Volo.Abp.Domain.Repositories;
+
+namespace QuaviNia.XTime.CreditCard.Card;
+
+public interface IUserCardsRepository : IRepository<UserCards, Guid>
+{
+}

@@ -1,0 +1,5 @@
+namespace QuaviNia.XTime.CreditCard.Localization;
+
+public class CreditCardResource
+{
+}
