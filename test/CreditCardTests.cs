@@ -245,10 +245,12 @@ public class CreditCardTests : IClassFixture<CreditCardTests.Host>
         var json = await Call(HttpMethod.Post, "user-cards", new { channelId = _host.ChannelId, cardId }, userId: userId);
         var userCardId = Str(json, "userCardId");
 
-        json = await Call(HttpMethod.Get, "user-cards/" + userCardId);
+        json = await Call(HttpMethod.Get, "user-cards/" + userCardId, userId: userId);
         Assert.Equal("王五", Str(json, "userName"));
         Assert.Equal("上海", Str(json, "city"));
         Assert.Equal("0", Str(json, "status"));
+        await Call(HttpMethod.Get, "user-cards/" + userCardId, status: NotExist);
+        await Call(HttpMethod.Get, "user-cards/" + Guid.NewGuid(), status: NotExist, userId: userId);
 
         json = await Call(HttpMethod.Post, "user-cards", new { channelId = Guid.NewGuid(), cardId }, NotExist, userId);
         Assert.Equal("频道不存在", json.GetProperty("message").GetString());

@@ -62,7 +62,7 @@ namespace QuaviNia.XTime.CreditCard.Card
                     join userCards in await _userCardsRepository.GetQueryableAsync() on cards.Id equals userCards.CardId
                     join identityUser in await _identityUserRepository.GetQueryableAsync() on userCards.UserId equals
                         identityUser.Id
-                    where userCards.Id == id
+                    where userCards.Id == id && userCards.UserId == CurrentUser.Id
                     select new UserCardsDto()
                     {
                         UserId = userCards.UserId,
@@ -75,6 +75,13 @@ namespace QuaviNia.XTime.CreditCard.Card
                     };
                 var response = new ResponseData<UserCardsDto>();
                 response.Data = query.FirstOrDefault();
+                if (response.Data == null)
+                {
+                    response.Status = ResponseStatus.CreditCardNotExist;
+                    response.Message = "信用卡不存在";
+                    return response;
+                }
+
                 ResponseData<IdentityUserDto> data =
                     await _usersAdminAppService.SelectAsync(response.Data.UserId)!;
                 response.Data.Grade = data.Data.GetProperty<string>(UserDataConstants.Grade);
