@@ -45,11 +45,11 @@ public class CardsAdminAppService : ApplicationService, ICardsAdminAppService
         try
         {
             // Both the site and the channel must exist before the manager is called; a missing one
-            // returns Code20000007 with a message instead of throwing.
+            // returns NotExist with a message instead of throwing.
             var site = await _sitesRepository.FindAsync(x => x.Id == input.SiteId).ConfigureAwait(false);
             if (site == null)
             {
-                response.Status = ResponseStatus.Code20000007;
+                response.Status = ResponseStatus.NotExist;
                 response.Message = "站点不存在";
                 return response;
             }
@@ -59,7 +59,7 @@ public class CardsAdminAppService : ApplicationService, ICardsAdminAppService
             var channel = await _channelsRepository.FindAsync(x => x.Id == input.ChannelId).ConfigureAwait(false);
             if (channel == null)
             {
-                response.Status = ResponseStatus.Code20000007;
+                response.Status = ResponseStatus.NotExist;
                 response.Message = "频道不存在";
                 return response;
             }
@@ -67,7 +67,7 @@ public class CardsAdminAppService : ApplicationService, ICardsAdminAppService
             // serialized.
             var card = await _cardsManager.CreateAsync(input.SiteId, input.ChannelId, input.Code, input.Name, input.Logo, input.Thumb, input.Latitude, input.Synopsis, input.Description, input.Status, input.PeriodValidityType, input.PeriodValidityValue, input.Config != null ? JsonHelper.SerializeObject(input.Config) : null, input.Sort).ConfigureAwait(false);
 
-            response.Status = ResponseStatus.Code10000000;
+            response.Status = ResponseStatus.Success;
             response.Data = ObjectMapper.Map<Cards, CreateCardResponseDto>(card);
             return response;
         }
@@ -90,18 +90,18 @@ public class CardsAdminAppService : ApplicationService, ICardsAdminAppService
         var response = new ResponseData<CardDto>();
         try
         {
-            // A null result is reported as Code20000007; anything else maps to a CardDto.
+            // A null result is reported as NotExist; anything else maps to a CardDto.
             var card = await _cardsManager.GetAsync(id).ConfigureAwait(false);
             if (card == null)
             {
-                response.Status = ResponseStatus.Code20000007;
+                response.Status = ResponseStatus.NotExist;
                 response.Message = "信用卡不存在";
                 return response;
             }
 
             response.Data = ObjectMapper.Map<Cards, CardDto>(card);
 
-            response.Status = ResponseStatus.Code10000000;
+            response.Status = ResponseStatus.Success;
             return response;
 
         }
@@ -127,7 +127,7 @@ public class CardsAdminAppService : ApplicationService, ICardsAdminAppService
             // by the manager; site, channel and code are not passed and stay as they were.
             var card = await _cardsManager.UpdateAsync(id, input.Name, input.Logo, input.Thumb, input.Latitude, input.Synopsis, input.Description, input.Status, input.PeriodValidityType, input.PeriodValidityValue, input.Config != null ? JsonHelper.SerializeObject(input.Config) : null, input.Sort).ConfigureAwait(false);
 
-            response.Status = ResponseStatus.Code10000000;
+            response.Status = ResponseStatus.Success;
             response.Data = ObjectMapper.Map<Cards, UpdateCardResponseDto>(card);
             return response;
         }
@@ -164,7 +164,7 @@ public class CardsAdminAppService : ApplicationService, ICardsAdminAppService
             // Only the status changes; the response reuses the full update DTO.
             var card = await _cardsManager.UpdateStatusAsync(id, input.Status).ConfigureAwait(false);
 
-            response.Status = ResponseStatus.Code10000000;
+            response.Status = ResponseStatus.Success;
             response.Data = ObjectMapper.Map<Cards, UpdateCardResponseDto>(card);
             return response;
         }
@@ -210,7 +210,7 @@ public class CardsAdminAppService : ApplicationService, ICardsAdminAppService
 
             response.Data = new PagedResultDto<CardPageDto>(count, items);
 
-            response.Status = ResponseStatus.Code10000000;
+            response.Status = ResponseStatus.Success;
             return response;
         }
         catch (Exception e)

@@ -48,13 +48,13 @@ public class CardsPublicAppService: ApplicationService, ICardsPublicAppService
         var response = new ResponseData<CardDto>();
         try
         {
-            // Filtering on Enable here means a disabled card returns CreditCardNotExist, the same
+            // Filtering on Enable here means a disabled card returns NotExist, the same
             // as an unknown id.
             var card = (await _cardsRepository.GetListAsync(x => x.Id == id && x.Status == EStatus.Enable)
                 .ConfigureAwait(false)).FirstOrDefault();
             if (card == null)
             {
-                response.Status = ResponseStatus.CreditCardNotExist;
+                response.Status = ResponseStatus.NotExist;
                 response.Message = "信用卡不存在";
                 return response;
             }

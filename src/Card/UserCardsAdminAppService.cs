@@ -80,7 +80,7 @@ public class UserCardsAdminAppService : ApplicationService, IUserCardsAdminAppSe
                 .FirstOrDefault();
             if (userCardQuery == null)
             {
-                response.Status = ResponseStatus.CreditCardNotExist;
+                response.Status = ResponseStatus.NotExist;
                 response.Message = "信用卡不存在";
                 return response;
             }
@@ -91,11 +91,11 @@ public class UserCardsAdminAppService : ApplicationService, IUserCardsAdminAppSe
                 .ConfigureAwait(false);
 
             var user = userResponse.Data.Items.ToList().FirstOrDefault();
-            // A user card whose user cannot be found returns CreditCardUserNotFound instead of a
+            // A user card whose user cannot be found returns NotExist instead of a
             // partial result.
             if (user  == null)
             {
-                response.Status = ResponseStatus.CreditCardUserNotFound;
+                response.Status = ResponseStatus.NotExist;
                 response.Message = "信用卡用户未找到";
                 return response;
             }
@@ -218,7 +218,7 @@ public class UserCardsAdminAppService : ApplicationService, IUserCardsAdminAppSe
 
     /// <summary>
     /// Site and channel must exist before the card is issued. A missing site or channel still
-    /// returns CreditCardNotExist, with the message telling which one failed.
+    /// returns NotExist, with the message telling which one failed.
     /// </summary>
     public async Task<ResponseData<Admin.Dtos.CreateUserCardResponseDto>> CreateAsync(
         Admin.Dtos.CreateUserCardRequestDto input)
@@ -230,7 +230,7 @@ public class UserCardsAdminAppService : ApplicationService, IUserCardsAdminAppSe
                 .ConfigureAwait(false);
             if (site == null)
             {
-                response.Status = ResponseStatus.CreditCardNotExist;
+                response.Status = ResponseStatus.NotExist;
                 response.Message = "站点不存在";
                 return response;
             }
@@ -239,7 +239,7 @@ public class UserCardsAdminAppService : ApplicationService, IUserCardsAdminAppSe
                 .ConfigureAwait(false);
             if (channel == null)
             {
-                response.Status = ResponseStatus.CreditCardNotExist;
+                response.Status = ResponseStatus.NotExist;
                 response.Message = "频道不存在";
                 return response;
             }

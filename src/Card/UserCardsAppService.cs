@@ -77,7 +77,7 @@ namespace QuaviNia.XTime.CreditCard.Card
                 response.Data = query.FirstOrDefault();
                 if (response.Data == null)
                 {
-                    response.Status = ResponseStatus.CreditCardNotExist;
+                    response.Status = ResponseStatus.NotExist;
                     response.Message = "信用卡不存在";
                     return response;
                 }
@@ -125,7 +125,7 @@ namespace QuaviNia.XTime.CreditCard.Card
                 if (channel == null)
                 {
 
-                    response.Status = ResponseStatus.BusinessChannel;
+                    response.Status = ResponseStatus.NotExist;
                     response.Message = ("频道不存在");
                     return response;
                 }
@@ -133,7 +133,7 @@ namespace QuaviNia.XTime.CreditCard.Card
                 var userCard = await userCardsManager.CreateAsync(CurrentUser.Id.Value, input.CardId,
                     Enum.UserCardStatus.UnAudited);
 
-                response.Status = ResponseStatus.Successful;
+                response.Status = ResponseStatus.Success;
                 response.Data = new QuaviNia.XTime.CreditCard.Card.App.Dtos.CreateUserCardResponseDto
                 {
                     UserCardId = userCard.Id

@@ -29,7 +29,7 @@ public class UsersAdminAppService : IUsersAdminAppService, ITransientDependency
         var user = await _identityUserRepository.FindAsync(x => x.Id == id).ConfigureAwait(false);
         if (user == null)
         {
-            return new ResponseData<IdentityUserDto> { Status = ResponseStatus.Code20000007, Message = "用户不存在" };
+            return new ResponseData<IdentityUserDto> { Status = ResponseStatus.NotExist, Message = "用户不存在" };
         }
 
         return new ResponseData<IdentityUserDto> { Status = ResponseStatus.Success, Data = ToDto(user) };
