@@ -22,12 +22,12 @@ namespace QuaviNia.XTime.CreditCard.Card;
 /// </summary>
 public class CardsPublicAppService: ApplicationService, ICardsPublicAppService
 {
-    private readonly QuaviNia.XTime.CreditCard.Card.Manager.CardsManager _cardsManager;
+    private readonly CardsManager _cardsManager;
     private readonly ISitesRepository _sitesRepository;
     private readonly IChannelsRepository _channelsRepository;
     private readonly ICardsRepository _cardsRepository;
     public CardsPublicAppService(
-        QuaviNia.XTime.CreditCard.Card.Manager.CardsManager cardsManager,
+        CardsManager cardsManager,
         ISitesRepository sitesRepository,
         IChannelsRepository channelsRepository,
         ICardsRepository cardsRepository

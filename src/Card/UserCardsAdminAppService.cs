@@ -27,8 +27,8 @@ public class UserCardsAdminAppService : ApplicationService, IUserCardsAdminAppSe
     /// These services are resolved lazily, so they are only created when CreateAsync or
     /// UpdateStatusAsync uses them.
     /// </summary>
-    private QuaviNia.XTime.CreditCard.Card.Manager.UserCardsManager _userCardsManager =>
-        LazyServiceProvider.LazyGetRequiredService<QuaviNia.XTime.CreditCard.Card.Manager.UserCardsManager>();
+    private UserCardsManager _userCardsManager =>
+        LazyServiceProvider.LazyGetRequiredService<UserCardsManager>();
     private ISitesRepository _sitesRepository => LazyServiceProvider.LazyGetRequiredService<ISitesRepository>();
     private IChannelsRepository _channelsRepository => LazyServiceProvider.LazyGetRequiredService<IChannelsRepository>();
     private readonly ICardsRepository _cardsRepository;
@@ -58,7 +58,7 @@ public class UserCardsAdminAppService : ApplicationService, IUserCardsAdminAppSe
         var response = new ResponseData<Admin.Dtos.UserCardsDto>();
         try
         {
-            var queryable = (await _cardsRepository.GetQueryableAsync().ConfigureAwait(false));
+            var queryable = await _cardsRepository.GetQueryableAsync().ConfigureAwait(false);
             var userCardsQueryable = await _userCardsRepository.GetQueryableAsync().ConfigureAwait(false);
             var identityUserQueryable = await _identityUserRepository.GetQueryableAsync().ConfigureAwait(false);
 
@@ -90,7 +90,7 @@ public class UserCardsAdminAppService : ApplicationService, IUserCardsAdminAppSe
             var userResponse = await _usersAdminAppService.GetListAsync(x => x.Id == userCardQuery.userCards.UserId)
                 .ConfigureAwait(false);
 
-            var user = userResponse.Data.Items.ToList().FirstOrDefault();
+            var user = userResponse.Data.Items.FirstOrDefault();
             // A user card whose user cannot be found returns NotExist instead of a
             // partial result.
             if (user  == null)

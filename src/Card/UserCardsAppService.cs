@@ -83,7 +83,7 @@ namespace QuaviNia.XTime.CreditCard.Card
                 }
 
                 ResponseData<IdentityUserDto> data =
-                    await _usersAdminAppService.SelectAsync(response.Data.UserId)!;
+                    await _usersAdminAppService.SelectAsync(response.Data.UserId);
                 response.Data.Grade = data.Data.GetProperty<string>(UserDataConstants.Grade);
                 response.Data.Major = data.Data.GetProperty<string>(UserDataConstants.Major);
                 response.Data.HighSchool = data.Data.GetProperty<string>(UserDataConstants.HighSchool);
@@ -110,10 +110,10 @@ namespace QuaviNia.XTime.CreditCard.Card
         /// </summary>
         /// <param name="input"></param>
         /// <returns></returns>
-        public async Task<ResponseData<QuaviNia.XTime.CreditCard.Card.App.Dtos.CreateUserCardResponseDto>> CreateAsync(QuaviNia.XTime.CreditCard.Card.App.Dtos.CreateUserCardRequestDto input)
+        public async Task<ResponseData<CreateUserCardResponseDto>> CreateAsync(CreateUserCardRequestDto input)
         {
 
-            var response = new ResponseData<QuaviNia.XTime.CreditCard.Card.App.Dtos.CreateUserCardResponseDto>();
+            var response = new ResponseData<CreateUserCardResponseDto>();
 
             try
             {
@@ -126,15 +126,15 @@ namespace QuaviNia.XTime.CreditCard.Card
                 {
 
                     response.Status = ResponseStatus.NotExist;
-                    response.Message = ("频道不存在");
+                    response.Message = "频道不存在";
                     return response;
                 }
 
                 var userCard = await userCardsManager.CreateAsync(CurrentUser.Id.Value, input.CardId,
-                    Enum.UserCardStatus.UnAudited);
+                    UserCardStatus.UnAudited);
 
                 response.Status = ResponseStatus.Success;
-                response.Data = new QuaviNia.XTime.CreditCard.Card.App.Dtos.CreateUserCardResponseDto
+                response.Data = new CreateUserCardResponseDto
                 {
                     UserCardId = userCard.Id
                 };
